@@ -55,8 +55,12 @@ public class PlayerController : MonoBehaviour {
     }
 	void Update () {
 
+        // The body keeps its velocity, so it is stopped here or a pause mid-walk would let it drift.
         if(GameMgr.instance.GamePaused)
+        {
+            rbody.velocity = Vector2.zero;
             return;
+        }
 
 		if(Input.GetMouseButtonUp(0))
         {
