@@ -53,7 +53,7 @@ public static class Level
             + $" | player ({t.position.x:0.##},{t.position.y:0.##}) angle {t.rotation.eulerAngles.z:0} scale {t.localScale.x:0.#}"
             + $" | calories {player.CaloriesBar.localScale.x * player.MaxCalories:0.#} bar rgb({bar.r},{bar.g},{bar.b})"
             + $" | caffeine {player.InsomniaBar.localScale.x * player.MaxCaffiene:0.#} bar {(player.InsomniaBar.transform.parent.gameObject.activeSelf ? "shown" : "hidden")}"
-            + $" | status \"{BodyStatus.instance.StatusText.text}\" | popup {string.Join(", ", popups)} | foods {string.Join(" ", foods)}")
+            + $" | status \"{BodyStatus.instance.StatusText.text}\" | popup {string.Join(", ", popups.DefaultIfEmpty("none"))} | foods {string.Join(" ", foods)}")
             .Replace("\n", " ");
     }
 
@@ -149,7 +149,7 @@ public static class Level
         (controller.DefaultSpeed, controller.MaxCaffiene, controller.InitialCalories, controller.MaxCalories, controller.MaxStomach) = (3, 100, 600, 1000, 100);
 
         var follow = Make("PlayerLabel").AddComponent<Follow>();
-        (follow.Target, follow.Offset) = (player.transform, new Vector2(0, 1));
+        (follow.Target, follow.Offset) = (player.transform, new Vector2(0.5f, 1));
 
         var bed = Make("Bed", 0, -3);
         Body(bed, "Bed");

@@ -150,13 +150,13 @@ public class JobTests
     public void BallStopsTheWalkAndCosts50Calories()
     {
         Load();
-        Do("click 3 3");
-        float before;
-        do
+        Do("click 3 3", "run 1");
+        float before = 0;
+        for (int i = 0; i < 200 && Markers().Any(); i++)
         {
             before = Calories;
             Do("run 1");
-        } while (Markers().Any());
+        }
         Do("run 1");
         Assert.True(before - Calories > 50);
         Assert.True(Vector3.Distance(Player.transform.position, new Vector3(3, 3)) > 0.9f);
@@ -240,9 +240,10 @@ public class JobTests
         var renderer = bed.GetComponent<SpriteRenderer>();
         var flicker = bed.GetComponent<Flickering>();
         var first = renderer.color;
-        while (renderer.color == first)
+        for (int i = 0; i < 40 && renderer.color == first; i++)
             Do("run 1");
         var second = renderer.color;
+        Assert.NotEqual(first, second);
         Do("run 25");
         Assert.Equal(second, renderer.color);
         Do("run 10");

@@ -33,7 +33,6 @@ namespace UnityEngine
         public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
         public override bool Equals(object o) => o is Vector3 v && this == v;
         public override int GetHashCode() => 0;
-        public override string ToString() => $"({x}, {y}, {z})";
     }
 
     /// <summary>Only the angle about z is used, so only the Euler angles are kept.</summary>
