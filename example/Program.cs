@@ -24,7 +24,6 @@ public static class Level
     public static void Command(string line)
     {
         var w = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-        var target = w.Length == 3 ? Engine.Scene.Find(g => g.name == w[1]) : null;
         if (w.Length == 3 && w[0] == "click" && float.TryParse(w[1], out var x) && float.TryParse(w[2], out var y))
             Input.Click(x, y);
         else if (w.Length == 2 && w[0] == "run" && int.TryParse(w[1], out var frames))
@@ -33,7 +32,7 @@ public static class Level
                 Engine.Step(1 / 60f);
             Console.WriteLine(Screen());
         }
-        else if (w.Length == 3 && w[0] == "press" && target != null)
+        else if (w.Length == 3 && w[0] == "press" && Engine.Scene.Find(g => g.name == w[1]) is GameObject target)
             Engine.Send(target, w[2]);
         else
             Console.WriteLine("commands: click X Y | run N | press NAME METHOD");
