@@ -23,7 +23,7 @@ public class PlayerController : MonoBehaviour {
     public float MaxCaffiene;
     public float InitialCalories;
     public float MaxCalories;
-    private float deltaCalories;
+    private float calories;
     private float caffieneLevel;
     private float caffieneLossPerFrame = 0.1f;
     private float calorieLossPerFrame = 0.05f;
@@ -44,7 +44,7 @@ public class PlayerController : MonoBehaviour {
         {
             instance = this;
         }
-        deltaCalories = InitialCalories;
+        calories = InitialCalories;
 
         // With MaxCalories 1000 the loss is 0.2 per frame, so idle starvation takes 5000 frames
         // from full.
@@ -99,7 +99,7 @@ public class PlayerController : MonoBehaviour {
 
                 // Moving costs four times speed on top of the idle loss, so walking burns calories
                 // faster.
-                deltaCalories -= calorieLossPerFrame * speed * 4;
+                calories -= calorieLossPerFrame * speed * 4;
             }
             else
             {
@@ -117,20 +117,20 @@ public class PlayerController : MonoBehaviour {
 
 
         // Losses are per frame, not per second, so drain rate depends on frame rate.
-        deltaCalories -= calorieLossPerFrame;
+        calories -= calorieLossPerFrame;
         caffieneLevel -= caffieneLossPerFrame;
 
         // The final player skips clamping, losing and bar updates.
         if (FinalPlayer)
             return;
 
-        if(deltaCalories >= MaxCalories)
+        if(calories >= MaxCalories)
         {
-            deltaCalories = MaxCalories;
+            calories = MaxCalories;
         }
-        else if(deltaCalories <= 0)
+        else if(calories <= 0)
         {
-            deltaCalories = 0;
+            calories = 0;
             // Lose runs every frame while calories stay at zero; Show pauses the game, which stops
             // this loop.
             Lose("You Starved To Death!");
@@ -160,7 +160,7 @@ public class PlayerController : MonoBehaviour {
 
     void UpdateCaloriesBar()
     {
-        CaloriesBar.localScale = new Vector3(deltaCalories / MaxCalories, 1);
+        CaloriesBar.localScale = new Vector3(calories / MaxCalories, 1);
         Image CaloriesImage = CaloriesBar.GetComponent<Image>();
         var scale = CaloriesBar.localScale;
         // Thresholds split the bar into thirds: at or above two thirds is obese, one third normal,
@@ -228,12 +228,12 @@ public class PlayerController : MonoBehaviour {
 
     public void Feed(float Calories, float StomachFill, float Caffiene)
     {
-        deltaCalories += Calories;
+        calories += Calories;
         caffieneLevel += Caffiene;
 
         // Calories are clamped to MaxCalories each frame, so only a single bite carrying more than
         // 50 over the cap can trigger this.
-        if(deltaCalories > MaxCalories + 50)
+        if(calories > MaxCalories + 50)
         {
             Lose("You Ate Too Much\nAnd Suffocated ..");
         }
@@ -278,7 +278,7 @@ public class PlayerController : MonoBehaviour {
 
         if(collision.gameObject.tag == "Ball")
         {
-            deltaCalories -= 50;
+            calories -= 50;
         }
 
         if(collision.gameObject.tag == "Bed")
