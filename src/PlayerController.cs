@@ -170,7 +170,7 @@ public class PlayerController : MonoBehaviour {
             CaloriesImage.color = new Color(0,0.43f,0.156f);
             BodyStatus.instance.Obesity();
         }
-        else if(CaloriesBar.localScale.x >= 0.333f)
+        else if(scale.x >= 0.333f)
         {
             CaloriesImage.color = new Color(1,0.474f,0);
             BodyStatus.instance.Normal();
@@ -260,7 +260,7 @@ public class PlayerController : MonoBehaviour {
         float dx = p2.x - Point1.x;
         // dx of zero gives infinity, which Atan maps to 90 degrees; the dx check below flips to
         // the left half-plane.
-        float Angle2 = Mathf.Atan((p2.y - Point1.y) / (p2.x - Point1.x));
+        float Angle2 = Mathf.Atan(dy / dx);
         if(dx < 0)
         {
             Angle2 += Mathf.PI;
